@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class GlayEnemyBulletController : EnemyBulletController
+{
+    // Start is called before the first frame update
+    public override void Start()
+    {
+        base.Start();
+        tag = "GlayEnemyBullet";
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag == "GameArea")
+        {
+            Destroy(gameObject);
+        }
+    }
+}
