@@ -45,8 +45,7 @@ public class ShootBoss : MonoBehaviour
             Destroy(collision.gameObject);
             Destroy(gameObject);
             _fadePanel.gameObject.SetActive(true);
-            _fadePanel.DOFade(_fadeMode, _fadeTime);
-            Invoke("SceneChange", _fadeTime);
+            _fadePanel.DOFade(_fadeMode, _fadeTime).OnComplete(SceneChange);
         }
     }
 
