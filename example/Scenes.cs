@@ -50,7 +50,7 @@ public static class Scenes
                 Console.WriteLine("unknown command or button: " + line);
             }
             GameObject player = GameObject.Find("Player");
-            string where = player == null ? "" : $" player ({player.transform.position.x:0.00}, {player.transform.position.y:0.00}) {player.tag}";
+            string where = player == null ? "" : $" player {player.transform.position} {player.tag}";
             var live = Engine.objects.Where(o => o.activeInHierarchy && o.tag != "Untagged").GroupBy(o => o.tag);
             Console.WriteLine($"{SceneManager.activeScene} t={Time.time:0.00}{where} " + string.Join(" ", live.Select(g => $"{g.Key}:{g.Count()}")));
         }
@@ -110,7 +110,7 @@ public static class Scenes
             "_blackEnemy", Enemy<BlackEnemyController, BlackEnemyBulletController>("BlackEnemy"),
             "_whiteEnemy", Enemy<WhiteEnemyController, WhiteEnemyBulletController>("WhiteEnemy"),
             "rangeA", Make("RangeA", -7, 0).transform, "rangeB", Make("RangeB", 7, 4).transform,
-            "g_interval", 2f, "b_interval", 3f, "w_interval", 4f, "g_limit", 3, "b_limit", 2, "w_limit", 2);
+            "g_interval", 1.5f, "b_interval", 2.5f, "w_interval", 4f, "g_limit", 3, "b_limit", 2, "w_limit", 2);
         GameObject barrier = Make("Barrier", 0, 3.5f, "Barrier");
         Add<Barrier>(barrier).gameObject.AddComponent<Collider2D>().size = new Vector2(4, 2);
         Add<barrierGanarater>(Make("BarrierGenerator1", -3.5f, 0, parent: barrier)).gameObject.AddComponent<Collider2D>();

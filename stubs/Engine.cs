@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, not Unity: the running scene's objects and components,
-// cloning, destroys, invokes, messages and the frame loop, with only the members the game uses.
+// Plain stand-in for the Unity engine, not Unity: scene objects, cloning, timers, messages, frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,7 @@ public class Object
     public string name;
     internal bool destroyed;
 
-    public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((obj, Time.time + t));
+    public static void Destroy(Object obj, float t = 0f) => Engine.destroys.Add((() => Engine.Kill(obj), Time.time + t));
 
     // Fields that point inside the original point to their copies; the rest are kept.
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -138,14 +137,14 @@ public class MonoBehaviour : Component
 {
     internal bool started;
 
-    public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
+    public void Invoke(string methodName, float time) => Engine.invokes.Add((() => Send(methodName), Time.time + time));
 
-    // A message reaches the method of its name, whatever its access; what it throws is logged.
+    // A message reaches the method of its name, whatever its access, while the behaviour stands; what it throws is logged.
     internal void Send(string message, params object[] args)
     {
         try
         {
-            GetType().GetMethod(message, Members)?.Invoke(this, args);
+            (destroyed ? null : GetType().GetMethod(message, Members))?.Invoke(this, args);
         }
         catch (TargetInvocationException e)
         {
@@ -158,8 +157,7 @@ public class MonoBehaviour : Component
 public static class Engine
 {
     public static readonly List<GameObject> objects = new();
-    internal static readonly List<(Object obj, float time)> destroys = new();
-    internal static readonly List<(MonoBehaviour behaviour, string method, float time)> invokes = new();
+    internal static readonly List<(Action action, float time)> invokes = new(), destroys = new();
     static HashSet<(Collider2D, Collider2D)> _touching = new();
 
     public static void Frame(float seconds)
@@ -177,20 +175,9 @@ public static class Engine
             Physics();
         }
         Send("Update");
-        foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
-        {
-            invokes.Remove(due);
-            if (!due.behaviour.destroyed)
-            {
-                due.behaviour.Send(due.method);
-            }
-        }
+        RunDue(invokes);
         DG.Tweening.Tween.Step();
-        foreach (var due in destroys.Where(d => d.time <= Time.time).ToList())
-        {
-            destroys.Remove(due);
-            Kill(due.obj);
-        }
+        RunDue(destroys);
         Input.pressed.Clear();
         if (SceneManagement.SceneManager.loading != null)
         {
@@ -246,7 +233,16 @@ public static class Engine
         _touching = touching;
     }
 
-    static void Kill(Object obj)
+    static void RunDue(List<(Action action, float time)> timers)
+    {
+        foreach (var due in timers.Where(t => t.time <= Time.time).ToList())
+        {
+            timers.Remove(due);
+            due.action();
+        }
+    }
+
+    internal static void Kill(Object obj)
     {
         obj.destroyed = true;
         if (obj is Component component)

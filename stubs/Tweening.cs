@@ -1,5 +1,4 @@
-// Plain stand-in for DOTween, not DOTween: the image fade that the game's scripts call, run by
-// the stand-in engine's frame loop in scaled time. A fade whose image is gone is dropped, as is its OnComplete.
+// Plain stand-in for DOTween, not DOTween: image fades in scaled time, dropped with their image.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine, not Unity: the values, physics, input, camera and audio
-// that the game's scripts call, with only the members they use.
+// Plain stand-in for the Unity engine, not Unity: values, physics, input, camera and audio.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,7 +23,7 @@ public record struct Vector3(float x, float y, float z = 0f)
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public override string ToString() => $"({x}, {y}, {z})";
+    public override string ToString() => $"({x:0.00}, {y:0.00})";
 }
 
 // A turn about z in degrees: the only turn a 2D scene makes.
@@ -138,4 +137,5 @@ public class SerializeField : Attribute
 
 public class Tooltip(string tooltip) : Attribute
 {
+    public readonly string tooltip = tooltip;
 }

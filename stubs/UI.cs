@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's UI image and button and its scene loading, not Unity.
+// Plain stand-in for Unity's UI and scene loading, not Unity.
 using System;
 
 namespace UnityEngine.UI

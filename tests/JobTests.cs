@@ -87,6 +87,18 @@ public class JobTests
     }
 
     [Fact]
+    public void ABlackPlayerIsHitByBlackNotWhite()
+    {
+        GameObject player = Load("Stage1", enemies: false);
+        Wait(3);
+        Press("Fire2");
+        GameObject black = Hit(player, "BlackEnemyBullet"), white = Hit(player, "WhiteEnemyBullet");
+        Wait(0.05f);
+        Assert.False(Alive(black));
+        Assert.True(Alive(white));
+    }
+
+    [Fact]
     public void J5_PlayerBullets()
     {
         Load("Stage1", enemies: false);
@@ -142,10 +154,10 @@ public class JobTests
     public void J8_Spawning()
     {
         Load("Stage1").transform.position = new Vector3(0, -100);
-        Wait(2.05f);
+        Wait(1.55f);
         Vector3 spawned = GameObject.FindGameObjectWithTag("GlayEnemy").transform.position;
         Assert.True(spawned.x is > -7 and < 7 && spawned.y is > -0.1f and < 4);
-        Wait(7);
+        Wait(7.5f);
         Assert.Equal(new[] { 3, 2, 2 }, new[] { "GlayEnemy", "BlackEnemy", "WhiteEnemy" }.Select(Count));
         Assert.Null(GameObject.Find("EnemyGenerator"));
     }
@@ -218,7 +230,7 @@ public class JobTests
     public void TimeFiringAndFadesStandStillWhilePaused()
     {
         Load("Stage1", enemies: false);
-        Place("WhiteBullet", 0, 4);
+        Click("next");
         Wait(0.5f);
         Press("Escape");
         var before = (Time.time, Alpha("FadePanel"), Count("WhitePlayerBullet"));
