@@ -110,7 +110,7 @@ public static class Scenes
             "_blackEnemy", Enemy<BlackEnemyController, BlackEnemyBulletController>("BlackEnemy"),
             "_whiteEnemy", Enemy<WhiteEnemyController, WhiteEnemyBulletController>("WhiteEnemy"),
             "rangeA", Make("RangeA", -7, 0).transform, "rangeB", Make("RangeB", 7, 4).transform,
-            "g_interval", 1.5f, "b_interval", 2.5f, "w_interval", 4f, "g_limit", 3, "b_limit", 2, "w_limit", 2);
+            "g_interval", 1.5f, "b_interval", 2f, "w_interval", 5f, "g_limit", 1, "b_limit", 1, "w_limit", 1);
         GameObject barrier = Make("Barrier", 0, 3.5f, "Barrier");
         Add<Barrier>(barrier).gameObject.AddComponent<Collider2D>().size = new Vector2(4, 2);
         Add<barrierGanarater>(Make("BarrierGenerator1", -3.5f, 0, parent: barrier)).gameObject.AddComponent<Collider2D>();

@@ -127,10 +127,10 @@ public class JobTests
     public void J6_Enemies()
     {
         GameObject player = Load("Stage1", enemies: false);
-        GameObject enemy = Place("GlayEnemy", -6, 0);
+        GameObject enemy = Place("GlayEnemy", -7, 3);
         Wait(1.1f);
         Assert.Same(GameObject.Find("Barrier").transform, enemy.transform.parent);
-        Assert.InRange(enemy.transform.position.x, -5.5f, -5f);
+        Assert.InRange((player.transform.position - enemy.transform.position).magnitude, 8, 8.3f);
         Assert.InRange(((player.transform.position - enemy.transform.position).normalized - enemy.transform.up).magnitude, 0, 0.05f);
         Assert.Equal(1, Count("GlayEnemyBullet"));
     }
@@ -154,11 +154,11 @@ public class JobTests
     public void J8_Spawning()
     {
         Load("Stage1").transform.position = new Vector3(0, -100);
-        Wait(1.55f);
+        Wait(1.52f);
         Vector3 spawned = GameObject.FindGameObjectWithTag("GlayEnemy").transform.position;
         Assert.True(spawned.x is > -7 and < 7 && spawned.y is > -0.1f and < 4);
-        Wait(7.5f);
-        Assert.Equal(new[] { 3, 2, 2 }, new[] { "GlayEnemy", "BlackEnemy", "WhiteEnemy" }.Select(Count));
+        Wait(5);
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { "GlayEnemy", "BlackEnemy", "WhiteEnemy" }.Select(Count));
         Assert.Null(GameObject.Find("EnemyGenerator"));
     }
 
