@@ -17,6 +17,7 @@ public static class Scenes
     {
         SceneManager.build = Build;
         Engine.Load("TitleScene");
+        // "wait 0" runs no frame: the first pass prints the title's status.
         for (string line = "wait 0"; !Application.hasQuit && line != null; line = Console.ReadLine())
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
