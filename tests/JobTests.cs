@@ -222,6 +222,7 @@ public class JobTests
         Press("Escape");
         Click("end");
         Click("menu");
+        Assert.Equal(1, Time.timeScale);
         Wait(0.05f);
         Assert.True(Application.hasQuit && SceneManager.activeScene == "TitleScene");
     }

@@ -37,6 +37,7 @@ public class Pause : MonoBehaviour
 
     public void Title(string title)
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(title);
     }
     public void EndGame()
