@@ -37,9 +37,8 @@ public class PlayerController : MonoBehaviour
         _colorInterval += Time.deltaTime;
         _horizontal = Input.GetAxisRaw("Horizontal");
         _vertical = Input.GetAxisRaw("Vertical");
-        Vector3 mouse = Camera.main.WorldToScreenPoint(this.transform.localPosition);
-        Quaternion rotate = Quaternion.LookRotation(Vector3.forward, Input.mousePosition - mouse);
-        this.transform.localRotation = rotate;
+        Vector3 playerOnScreen = Camera.main.WorldToScreenPoint(this.transform.localPosition);
+        this.transform.localRotation = Quaternion.LookRotation(Vector3.forward, Input.mousePosition - playerOnScreen);
         if (_bulletInterval > 0.2f && this.tag == "WhitePlayer")
         {
             _bulletInterval = 0f;
