@@ -1,4 +1,4 @@
-// The game's jobs, run in the example's own scenes. The engine's state is global: one class, so one test at a time.
+// The game, run in the example's own scenes. The engine's state is global: one class, so one test at a time.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,9 +6,9 @@ using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Time.timeScale = 1;
         Input.axes.Clear();
@@ -35,7 +35,7 @@ public class JobTests
     static float Alpha(string name) => GameObject.Find(name).GetComponent<Image>().color.a;
 
     [Fact]
-    public void J1_MoveAndAim()
+    public void MoveAndAim()
     {
         GameObject player = Load("Stage1");
         Input.axes["Horizontal"] = 1;
@@ -46,7 +46,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_AutoFire()
+    public void AutoFire()
     {
         Load("Stage1");
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0, 3));
@@ -57,7 +57,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_ColourSwitch()
+    public void ColourSwitch()
     {
         GameObject player = Load("Stage1", enemies: false);
         foreach (var (wait, colour) in new[] { (2.9f, Color.white), (0.2f, Color.black), (2.9f, Color.black), (0.2f, Color.white) })
@@ -70,7 +70,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_DamageAndDeath()
+    public void DamageAndDeath()
     {
         GameObject player = Load("Stage2");
         GameObject[] hits = { Hit(player, "GlayEnemyBullet"), Hit(player, "BossBullet") };
@@ -99,7 +99,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_PlayerBullets()
+    public void PlayerBullets()
     {
         Load("Stage1", enemies: false);
         GameObject bullet = Place("WhiteBullet", -6, 0, -90), atWall = Place("BlackBullet", 8.5f, 0);
@@ -124,7 +124,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_Enemies()
+    public void Enemies()
     {
         GameObject player = Load("Stage1", enemies: false);
         GameObject enemy = Place("GlayEnemy", -7, 3);
@@ -136,7 +136,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_EnemyAndBossBullets()
+    public void EnemyAndBossBullets()
     {
         Load("Stage2");
         string[] kinds = { "GlayEnemyBullet", "BlackEnemyBullet", "WhiteEnemyBullet", "BossBullet" };
@@ -151,7 +151,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_Spawning()
+    public void Spawning()
     {
         Load("Stage1").transform.position = new Vector3(0, -100);
         Wait(1.52f);
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_BarrierFallsAfterItsEnemiesAndGeneratorsOfFiveHitsEach()
+    public void BarrierFallsAfterItsEnemiesAndGeneratorsOfFiveHitsEach()
     {
         Load("Stage1", enemies: false);
         GameObject enemy = Place("GlayEnemy", -6, 0);
@@ -183,7 +183,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_StageBoss()
+    public void StageBoss()
     {
         GameObject player = Load("Stage1", enemies: false);
         Place("WhiteBullet", 0, 4);
@@ -194,7 +194,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_ShootingBoss()
+    public void ShootingBoss()
     {
         Load("Stage2");
         GameObject boss = GameObject.Find("Boss");
@@ -210,7 +210,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_Pause()
+    public void PauseMenu()
     {
         Load("Stage1");
         string[] shown = { "PausePanel", "resume", "end", "menu" };
@@ -240,7 +240,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_SceneChange()
+    public void SceneChange()
     {
         Load("TitleScene");
         Click("start");
@@ -251,7 +251,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_Exit()
+    public void ExitConfirmation()
     {
         Load("TitleScene");
         Assert.Null(GameObject.Find("ConfirmationPanel"));
@@ -262,7 +262,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_Title()
+    public void Title()
     {
         Time.timeScale = 0;
         Load("TitleScene");
